@@ -72,7 +72,9 @@ public static class Program
 			case "levelSelect":
 				for (int i = 0; i < 15; i++)
 					Thing(i.ToString(), new Vector3(-400 + 200 * (i % 5), 200 - 150 * (i / 5), 0), 60, null).AddComponent<LevelCell>();
-				new GameObject("Experience").AddComponent<GUIText>().gameObject.AddComponent<ConstructionExpUI>();
+				var experience = new GameObject("Experience");
+				experience.AddComponent<GUIText>();
+				experience.AddComponent<ConstructionExpUI>();
 				var sheet = new GameObject("ExperienceSheet");
 				sheet.AddComponent<SpriteRenderer>();
 				Thing("ExperienceButton", new Vector3(0, -250, 0), 50, null).AddComponent<ConstructionExpSheet>().expSheet = sheet;
@@ -209,10 +211,12 @@ public static class Program
 			var sprite = o.GetComponent<SpriteRenderer>();
 			if (sprite)
 				screen.Append(" sprite " + (sprite.sprite ? sprite.sprite.name : "none") + " " + sprite.color + (sprite.enabled ? "" : " hidden"));
-			if (o.GetComponent<SpriteCell>() && o.GetComponent<SpriteCell>().HighlightOn)
+			var cell = o.GetComponent<SpriteCell>();
+			if (cell && cell.HighlightOn)
 				screen.Append(" highlight");
-			if (o.GetComponent<GUIText>())
-				screen.Append(" text \"" + o.GetComponent<GUIText>().text + "\"");
+			var text = o.GetComponent<GUIText>();
+			if (text)
+				screen.Append(" text \"" + text.text + "\"");
 			screen.Append('\n');
 		}
 		foreach (var line in GUI.shown)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Gamelogic.Grids;
 using Tordara.Grids;
@@ -19,7 +18,7 @@ public class GameTests
 		ApplicationModel.shieldLevel = ApplicationModel.collectorLevel = ApplicationModel.atomizerLevel = ApplicationModel.piercerLevel = 0;
 	}
 
-	static List<T> Live<T>() where T : Component =>
+	internal static List<T> Live<T>() where T : Component =>
 		GameObject.live.Select(o => o.GetComponent<T>()).Where(c => c).ToList();
 
 	static GameObject Named(string name) => GameObject.live.SingleOrDefault(o => o.name == name);

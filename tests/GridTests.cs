@@ -12,7 +12,7 @@ public class GridTests
 	{
 		Program.Start("AnimatedGrid");
 		Program.Do("wait 3");
-		var grid = GameObject.live.Single(o => o.name == "AnimatedGrid").GetComponent<AnimatedGrid>();
+		var grid = GameTests.Live<AnimatedGrid>().Single();
 		Assert.Equal(19, grid.Grid.Count());
 		foreach (var point in grid.Grid)
 		{
@@ -29,7 +29,7 @@ public class GridTests
 		var file = Path.GetTempFileName();
 		File.WriteAllText(file, "P2\n# left half black, right half white\n4 2\n255\n0 0 255 255\n0 0 255 255\n");
 		Program.Start(scene, file);
-		var blocks = GameObject.live.Select(o => o.GetComponent<SpriteCell>()).Where(c => c).ToList();
+		var blocks = GameTests.Live<SpriteCell>();
 		float middle = (blocks.Min(b => b.transform.position.x) + blocks.Max(b => b.transform.position.x)) / 2;
 		foreach (var block in blocks)
 		{
