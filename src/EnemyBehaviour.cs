@@ -27,7 +27,7 @@ public class EnemyBehaviour : MonoBehaviour {
 	void Update() 
 	{
 		Vector3 dir = (heartPos - transform.position).normalized;
-		transform.localPosition += speed * dir;
+		transform.localPosition += Mathf.Min(speed, Vector3.Distance(transform.localPosition, heartPos)) * dir;
 
 		moveStep -= Time.deltaTime;
 

@@ -158,10 +158,10 @@ public class HexGrid : GLMonoBehaviour
 			}
 		
 		
-			// Neighbours off the board are skipped. Each remaining one gets an enlarged white
-			// underlay cell.
+			// A press off the board gets no underlay, and neighbours off the board are skipped. Each
+			// remaining one gets an enlarged white underlay cell.
 			foreach (FlatHexPoint neigh in grid.GetAllNeighbors(hexOnScreen))	{
-				if (grid.Contains(neigh)) 
+				if (grid.Contains(neigh) && grid.Contains(hexOnScreen)) 
 				{
 					GameCell cell = Instantiate (cellPrefab);
 
@@ -197,7 +197,7 @@ public class HexGrid : GLMonoBehaviour
 		
 		}
 		
-		if (Input.GetMouseButtonUp(0)) 
+		if (Input.GetMouseButtonUp(0) && _dragPossibilites != null) 
 		{
 			_mouseState = false;
 

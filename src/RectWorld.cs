@@ -37,9 +37,9 @@ public class RectWorld : GridBehaviour<RectPoint>
 			}
 
 
-			// Height, which runs from 0.01 to 4, is passed as the blend factor between palette
+			// Height, which runs from 0.01 to 4, is scaled to a blend factor between palette
 			// colours 0 and 1.
-			block.Color = ExampleUtils.Blend(height, ExampleUtils.Colors[0], ExampleUtils.Colors[1]);
+			block.Color = ExampleUtils.Blend(height / 4, ExampleUtils.Colors[0], ExampleUtils.Colors[1]);
 			block.transform.localScale = new Vector3(1, height, 1);
 		}
 	}

@@ -198,6 +198,12 @@ public class GameTests
 		Press(far, "move");
 		Program.Do("up");
 		Assert.Equal((placeOfA, placeOfFar), (b.transform.position, far.transform.position));
+
+		// A press off the board, at (6, 0), beside (5, 0), swaps nothing.
+		Program.Do("down 1075.5 618");
+		Program.Do("move 896.25 515");
+		Program.Do("up");
+		Assert.Equal(placeOfA, b.transform.position);
 	}
 
 	[Fact]

@@ -36,7 +36,7 @@ public class GridTests
 			bool white = block.transform.position.x >= middle;
 			Assert.Equal(white ? 4 : 0.01f, block.transform.localScale.y);
 			if (scene == "RectWorld")
-				Assert.Equal(ExampleUtils.Blend(white ? 4 : 0.01f, ExampleUtils.Colors[0], ExampleUtils.Colors[1]),
+				Assert.Equal(ExampleUtils.Blend(white ? 1 : 0.0025f, ExampleUtils.Colors[0], ExampleUtils.Colors[1]),
 					block.transform.FindChild("Sprite").GetComponent<SpriteRenderer>().color);
 		}
 	}

@@ -61,6 +61,7 @@ namespace UnityEngine
 		public static float Floor(float f) => (float)Math.Floor(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static float Min(float a, float b) => Math.Min(a, b);
 	}
 
 	public static class Random
