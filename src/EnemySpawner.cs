@@ -10,8 +10,8 @@ public class EnemySpawner  {
 	public void spawnEnemy(GameObject enemy, Vector3 position) 
 	{
 
-		GameObject temp = (GameObject)Object.Instantiate(enemy);
-		temp.transform.localPosition = position;
+		GameObject spawnedEnemy = Object.Instantiate(enemy);
+		spawnedEnemy.transform.localPosition = position;
 		
 	}
 }

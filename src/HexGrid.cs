@@ -93,21 +93,21 @@ public class HexGrid : GLMonoBehaviour
 			{
 				// Each axis picks a sign, and the distance is 900 scaled by 1.0–1.3. Enemies start
 				// near one of four corners, 900–1170 units out on each axis.
-				int[] arr = {-1, 1};
-				int x = arr[UnityEngine.Random.Range(0, arr.Length)];
-				int y = arr[UnityEngine.Random.Range(0, arr.Length)];
+				int[] signs = {-1, 1};
+				int x = signs[UnityEngine.Random.Range(0, signs.Length)];
+				int y = signs[UnityEngine.Random.Range(0, signs.Length)];
 				float xrand = UnityEngine.Random.Range(1.0f, 1.3f);
 				float yrand = UnityEngine.Random.Range(1.0f, 1.3f);
 				
-				Vector3 path = new Vector3(900 * x * xrand, 900 * y * yrand, 0);
+				Vector3 spawnPosition = new Vector3(900 * x * xrand, 900 * y * yrand, 0);
 
 				// One enemy plus one per collector level, all at the same point.
 				for (int i = 0; i < ApplicationModel.collectorLevel; i++)
 				{
-					spawner.spawnEnemy(enemy, path);
+					spawner.spawnEnemy(enemy, spawnPosition);
 				}
 
-				spawner.spawnEnemy(enemy, path);
+				spawner.spawnEnemy(enemy, spawnPosition);
 				
 				// The next spawn comes after a random 0.2–1.8 seconds.
 				spawner.spawnTime = UnityEngine.Random.Range(.2f, 1.8f);  
@@ -168,7 +168,7 @@ public class HexGrid : GLMonoBehaviour
 					Vector3 position = map[neigh];
 					cell.transform.parent = root.transform;
 					cell.transform.localScale = Vector3.one * 1.22f; //special			
-					cell.transform.localPosition = new Vector3 (position.x, position.y, position.z);
+					cell.transform.localPosition = position;
 					
 					SpriteRenderer[] sprites = cell.GetComponentsInChildren<SpriteRenderer>();
 					if (sprites[0]) {
