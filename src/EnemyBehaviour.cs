@@ -6,7 +6,7 @@ public class EnemyBehaviour : MonoBehaviour {
 	public float speed = 3.3f;
 	private float moveStep = .5f;
 	
-	Vector3 heartPos;
+	Vector3 targetPos;
 	int pierce = 0;
 
 	void Start() 
@@ -20,14 +20,14 @@ public class EnemyBehaviour : MonoBehaviour {
 
 		// The target mirrors the start point vertically, with x scaled by a random factor in [-1,
 		// 1]. Enemies cross the board instead of aiming at its centre.
-		heartPos = new Vector3(this.transform.localPosition.x * Random.Range(-1.0F,1.0F), this.transform.localPosition.y * -1,0);
+		targetPos = new Vector3(this.transform.localPosition.x * Random.Range(-1.0F,1.0F), this.transform.localPosition.y * -1,0);
 
 	}
 
 	void Update() 
 	{
-		Vector3 dir = (heartPos - transform.position).normalized;
-		transform.localPosition += Mathf.Min(speed, Vector3.Distance(transform.localPosition, heartPos)) * dir;
+		Vector3 dir = (targetPos - transform.position).normalized;
+		transform.localPosition += Mathf.Min(speed, Vector3.Distance(transform.localPosition, targetPos)) * dir;
 
 		moveStep -= Time.deltaTime;
 
@@ -35,7 +35,7 @@ public class EnemyBehaviour : MonoBehaviour {
 			moveStep = .5f;
 		}
 
-		if (Vector3.Distance(transform.localPosition, heartPos) <= 3) 
+		if (Vector3.Distance(transform.localPosition, targetPos) <= 3) 
 		{
 			Destroy(gameObject);
 		}

@@ -12,9 +12,9 @@ public class RectWorld : GridBehaviour<RectPoint>
 		// The height map's pixel rectangle is the window, so each square centre maps to a pixel
 		// coordinate.
 		var windowRect = new Rect(0, 0, heightMap.width, heightMap.height);
-		var elevationFlatHexMap = new RectMap(new Vector2(40, 40));
+		var elevationRectMap = new RectMap(new Vector2(40, 40));
 		
-		var elevationMap = new ImageMap<RectPoint>(windowRect, Grid, elevationFlatHexMap);
+		var elevationMap = new ImageMap<RectPoint>(windowRect, Grid, elevationRectMap);
 		
 		foreach (var point in Grid)
 		{
