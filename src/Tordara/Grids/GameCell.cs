@@ -83,8 +83,8 @@ namespace Tordara.Grids
 			}
 			else if (_protected && !_full) 
 			{
-				var protectedSprite = (Sprite)Resources.Load("FlatHexEmptyShield", typeof(Sprite));
-				child.sprite = protectedSprite;
+				var emptyProtectedSprite = (Sprite)Resources.Load("FlatHexEmptyShield", typeof(Sprite));
+				child.sprite = emptyProtectedSprite;
 			}
 			else
 			{
